@@ -108,7 +108,7 @@ namespace ValmeTix
                     examFile.file_activation_key = activation_key;
                     examFile.file_activation_key_r = activationReturnViewModel.te_dec_key;
                     examFile.file_account_email = activationReturnViewModel.te_email;
-                    examFile.file_activated_date = DateTime.Now.Ticks.ToString();
+                    examFile.file_activated_date = DateTimeOffset.Now.ToUnixTimeSeconds().ToString();
                     examFile.file_expiry_date = activationReturnViewModel.te_expiry;
                     myDbContext.SaveChanges();
                   }
@@ -211,7 +211,7 @@ namespace ValmeTix
             examFile.file_activation_key = strArray[1];
             examFile.file_activation_key_r = str2;
             examFile.file_account_email = str4;
-            examFile.file_activated_date = DateTime.Now.Ticks.ToString();
+            examFile.file_activated_date = DateTimeOffset.Now.ToUnixTimeSeconds().ToString();
             examFile.file_expiry_date = str3;
             myDbContext.SaveChanges();
           }

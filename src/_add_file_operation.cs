@@ -782,6 +782,13 @@ namespace ValmeTix
                                     {
                                         q_item.XMLAnswer = xml_answers;
                                     }
+                                    //rearrange
+                                    int x = 1;
+                                    foreach (XMLAnswerViewModel q in q_item.XMLAnswer)
+                                    {
+                                        q.answer_id = x;
+                                        x++;
+                                    }
 
                                 }
                                 xml_questions.Add(q_item);
@@ -939,7 +946,7 @@ namespace ValmeTix
             //add file to db
             long unixTimestamp;
             DateTime timenow = DateTime.Now;
-            unixTimestamp = timenow.Ticks;
+            unixTimestamp = new DateTimeOffset(timenow).ToUnixTimeSeconds();
 
             try
             {
@@ -1098,7 +1105,7 @@ namespace ValmeTix
             //add file to db
             long unixTimestamp;
             DateTime timenow = DateTime.Now;
-            unixTimestamp = timenow.Ticks;
+            unixTimestamp = new DateTimeOffset(timenow).ToUnixTimeSeconds();
 
             try
             {

@@ -1,0 +1,4 @@
+// TEMPORARY skeleton, replaced by the ExamWindow work.
+namespace DotNetBrowser
+{
+}
