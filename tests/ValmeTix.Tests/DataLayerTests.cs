@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace ValmeTix.Tests
@@ -45,6 +48,38 @@ namespace ValmeTix.Tests
             Assert.True(second.ShouldApplicationExit());
             Assert.True(handed.Wait(5000));
             Assert.Equal(Environment.GetCommandLineArgs().Skip(1), received);
+        }
+
+        [Fact]
+        public async Task Activation_is_refused_by_the_server_and_null_when_no_server_answers()
+        {
+            int port = FreePort();
+            new Thread(() => ActivationServer.Program.Main(new[] { port.ToString() })) { IsBackground = true }.Start();
+            Environment.SetEnvironmentVariable("BRADEREN_SERVER", "http://127.0.0.1:" + port + "/");
+            DatalayerClass dl = new DatalayerClass();
+            string ip = null;
+            for (int i = 0; i < 50 && ip == null; i++)
+            {
+                ip = await dl.getLocalIPAddressNew();
+                if (ip == null) await Task.Delay(100);
+            }
+            Assert.Equal("127.0.0.1", ip);
+            ActivationReturnViewModel answer = await dl.PostRemoteServer("P-100", "A-100", "bWFjaGluZQ==", ip, "501");
+            Assert.False(answer.te_status);
+            Assert.False(string.IsNullOrEmpty(answer.te_message));
+
+            Environment.SetEnvironmentVariable("BRADEREN_SERVER", "http://127.0.0.1:" + FreePort() + "/");
+            Assert.Null(await dl.getLocalIPAddressNew());
+            Assert.Null(await dl.PostRemoteServer("P-100", "A-100", "bWFjaGluZQ==", "127.0.0.1", "501"));
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
     }
 }
