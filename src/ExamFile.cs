@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations;
+using Microsoft.EntityFrameworkCore;
 
 namespace ValmeTix
 {
@@ -69,23 +70,8 @@ namespace ValmeTix
     /// <summary>
     /// The options; only the row with option_id 1 is used.
     /// </summary>
-    public class MainOption
+    [PrimaryKey(nameof(option_id))]
+    public class MainOption : OptionsViewModel
     {
-        [Key]
-        public long option_id { get; set; }
-        public long option_review_btn { get; set; }
-        public long option_prev_btn { get; set; }
-        public long option_show_answer_btn { get; set; }
-        public long option_pause_btn { get; set; }
-        public long option_shuffle_question { get; set; }
-        public long option_shuffle_options { get; set; }
-        public string option_default_name { get; set; }
-        public long option_text_size { get; set; }
-        public long option_use_proxy { get; set; }
-        public string option_proxy_address { get; set; }
-        public string option_proxy_port { get; set; }
-        public long? option_proxy_protocol { get; set; }
-        public string option_username { get; set; }
-        public string option_password { get; set; }
     }
 }

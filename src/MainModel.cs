@@ -52,8 +52,7 @@ namespace ValmeTix
         {
             using (MyDBContext db = new MyDBContext())
             {
-                MainOption option = db.MainOption.Where(p => p.option_id == 1).SingleOrDefault();
-                return option == null ? null : JObject.FromObject(option).ToObject<OptionsViewModel>();
+                return db.MainOption.Where(p => p.option_id == 1).SingleOrDefault();
             }
         }
 

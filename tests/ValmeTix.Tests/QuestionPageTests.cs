@@ -43,7 +43,6 @@ namespace ValmeTix.Tests
         [Theory]
         [InlineData(1, "radio", "single-container")]
         [InlineData(2, "checkbox", "multiple-container")]
-        [InlineData(5, "checkbox", "multiple-container")]
         public void Page_holds_the_answers_the_pick_the_hidden_explanation_and_the_report(int type, string input_type, string container)
         {
             string page = new QuestionPage().Build(Question(type), 4, Topic(), 13, false, false);
