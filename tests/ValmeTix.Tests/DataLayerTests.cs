@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -71,6 +73,51 @@ namespace ValmeTix.Tests
             Environment.SetEnvironmentVariable("BRADEREN_SERVER", "http://127.0.0.1:" + FreePort() + "/");
             Assert.Null(await dl.getLocalIPAddressNew());
             Assert.Null(await dl.PostRemoteServer("P-100", "A-100", "bWFjaGluZQ==", "127.0.0.1", "501"));
+        }
+
+        [Fact]
+        public async Task Requests_go_through_the_http_proxy_that_the_options_set()
+        {
+            TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
+            proxy.Start();
+            Task<string> request_seen = Task.Run(async () =>
+            {
+                using (TcpClient client = await proxy.AcceptTcpClientAsync())
+                {
+                    NetworkStream stream = client.GetStream();
+                    StreamReader reader = new StreamReader(stream);
+                    string request_line = await reader.ReadLineAsync();
+                    while (!string.IsNullOrEmpty(await reader.ReadLineAsync())) { }
+                    await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 7\r\nConnection: close\r\n\r\nproxied"));
+                    return request_line;
+                }
+            });
+            Set_Proxy(1, ((IPEndPoint)proxy.LocalEndpoint).Port.ToString());
+            Environment.SetEnvironmentVariable("BRADEREN_SERVER", "http://activation.invalid/");
+            try
+            {
+                Assert.Equal("proxied", await new DatalayerClass().getLocalIPAddressNew());
+                Assert.Equal("GET http://activation.invalid/ip HTTP/1.1", await request_seen);
+            }
+            finally
+            {
+                Set_Proxy(0, null);
+                proxy.Stop();
+            }
+        }
+
+        private static void Set_Proxy(long use_proxy, string port)
+        {
+            using (MyDBContext db = new MyDBContext())
+            {
+                MainOption option = db.MainOption.Single(p => p.option_id == 1);
+                option.option_use_proxy = use_proxy;
+                option.option_proxy_address = "127.0.0.1";
+                option.option_proxy_port = port;
+                option.option_proxy_protocol = 1;
+                option.option_username = null;
+                db.SaveChanges();
+            }
         }
 
         private static int FreePort()
