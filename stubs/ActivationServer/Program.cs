@@ -14,9 +14,19 @@ namespace ActivationServer
 
         public static void Main(string[] args)
         {
+            Serve(Start(args[0]));
+        }
+
+        public static HttpListener Start(string port)
+        {
             HttpListener listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + args[0] + "/");
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
+            return listener;
+        }
+
+        public static void Serve(HttpListener listener)
+        {
             while (true)
             {
                 HttpListenerContext context = listener.GetContext();

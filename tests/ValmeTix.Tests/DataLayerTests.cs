@@ -56,15 +56,11 @@ namespace ValmeTix.Tests
         public async Task Activation_is_refused_by_the_server_and_null_when_no_server_answers()
         {
             int port = FreePort();
-            new Thread(() => ActivationServer.Program.Main(new[] { port.ToString() })) { IsBackground = true }.Start();
+            HttpListener server = ActivationServer.Program.Start(port.ToString());
+            new Thread(() => ActivationServer.Program.Serve(server)) { IsBackground = true }.Start();
             Environment.SetEnvironmentVariable("BRADEREN_SERVER", "http://127.0.0.1:" + port + "/");
             DatalayerClass dl = new DatalayerClass();
-            string ip = null;
-            for (int i = 0; i < 50 && ip == null; i++)
-            {
-                ip = await dl.getLocalIPAddressNew();
-                if (ip == null) await Task.Delay(100);
-            }
+            string ip = await dl.getLocalIPAddressNew();
             Assert.Equal("127.0.0.1", ip);
             ActivationReturnViewModel answer = await dl.PostRemoteServer("P-100", "A-100", "bWFjaGluZQ==", ip, "501");
             Assert.False(answer.te_status);
