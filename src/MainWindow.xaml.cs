@@ -378,17 +378,7 @@ namespace ValmeTix
                 db.SaveChanges();
             }
             session_detail.session_exam_id = session_row.session_exam_id;
-
-            GlobalVar.session_detail = session_detail;
-            GlobalVar.Questions_List = xml_result.Item1;
-            GlobalVar.Topics_List = xml_result.Item2;
-            GlobalVar.exam_detail = xml_result.Item3;
-            GlobalVar.exam_file_detail = file_detail;
-            GlobalVar.start_detail.from_window_global = 0;
-            GlobalVar.start_detail.review_type_global = 0;
-            new ExamWindow().Show();
-            // Hidden, not closed: closing the dashboard ends the program.
-            this.Hide();
+            Show_Exam_Window(session_detail, file_detail, xml_result, 0);
         }
 
         /// <summary>
@@ -504,7 +494,11 @@ namespace ValmeTix
                 Xceed.Wpf.Toolkit.MessageBox.Show(xml_result.Item4, "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                 return;
             }
+            Show_Exam_Window(session_detail, file_detail, xml_result, from_window);
+        }
 
+        private void Show_Exam_Window(SessionExamViewModel session_detail, ExamFileViewModel file_detail, Tuple<List<XMLQuestionsListViewModel>, List<XMLSectionViewModel>, XMLExamDetailViewModel, string> xml_result, int from_window)
+        {
             GlobalVar.session_detail = session_detail;
             GlobalVar.Questions_List = xml_result.Item1;
             GlobalVar.Topics_List = xml_result.Item2;
@@ -513,6 +507,7 @@ namespace ValmeTix
             GlobalVar.start_detail.from_window_global = from_window;
             GlobalVar.start_detail.review_type_global = 0;
             new ExamWindow().Show();
+            // Hidden, not closed: closing the dashboard ends the program.
             this.Hide();
         }
     }
