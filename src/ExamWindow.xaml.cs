@@ -311,8 +311,7 @@ namespace ValmeTix
 
         /// <summary>
         /// Saves the session for later in its SessionExam row and returns to the dashboard. The
-        /// questions JSON is the shape ResultWindow writes plus q_usr_answered; the notes are
-        /// encoded in the JSON only.
+        /// questions JSON is the shape ResultWindow writes; the notes are encoded in the JSON only.
         /// </summary>
         private void pause_btn_Click(object sender, RoutedEventArgs e)
         {
@@ -332,7 +331,7 @@ namespace ValmeTix
                                                          new JProperty("q_usr_mark", p.question_marked),
                                                          new JProperty("q_usr_note", p.question_comment != "" && p.question_comment != null ? Convert.ToBase64String(UTF8Encoding.UTF8.GetBytes(p.question_comment)) : ""),
                                                          new JProperty("q_usr_map", p.question_type == 3 || p.question_type == 4 || p.question_type == 5 ? p.question_map_user : null),
-                                                         new JProperty("answers", new JArray(from x in p.XMLAnswer ?? new List<XMLAnswerViewModel>()
+                                                         new JProperty("answers", new JArray(from x in p.XMLAnswer
                                                                                              select new JObject(
                                                                                                         new JProperty("a_id", x.answer_id),
                                                                                                         new JProperty("a_u_id", x.answer_unique_id),

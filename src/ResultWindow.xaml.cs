@@ -442,7 +442,8 @@ namespace ValmeTix
                                                                                                  select new JObject(
                                                                                                             new JProperty("a_id", x.answer_id),
                                                                                                             new JProperty("a_u_id", x.answer_unique_id),
-                                                                                                            new JProperty("a_usr", x.answer_user_correct))))))));
+                                                                                                            new JProperty("a_usr", x.answer_user_correct)))),
+                                                             new JProperty("q_usr_answered", p.question_answered)))));
 
                 jsonString_questions = jsonObjectQUESTIONS.ToString();
 

@@ -40,7 +40,7 @@ namespace ValmeTix
         public bool? question_marked { get; set; }
         public bool? question_noted { get; set; }
         public string question_comment { get; set; }
-        public List<XMLAnswerViewModel> XMLAnswer { get; set; }
+        public List<XMLAnswerViewModel> XMLAnswer { get; set; } = new List<XMLAnswerViewModel>();
     }
 
     public class XMLAnswerViewModel

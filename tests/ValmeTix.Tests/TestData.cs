@@ -62,8 +62,8 @@ namespace ValmeTix.Tests
         }
 
         /// <summary>
-        /// The questions JSON as ResultWindow writes it at the end of a session, with the
-        /// q_usr_answered of a paused one.
+        /// The questions JSON as ResultWindow writes it at the end of a session and Pause writes
+        /// it for a paused one.
         /// </summary>
         public static string QuestionsJson(List<XMLQuestionsListViewModel> questions)
         {
