@@ -182,17 +182,14 @@ namespace ValmeTix
             string o = null;
             if (question.question_type == 1 || question.question_type == 2)
             {
-                if (question.XMLAnswer != null)
+                int i = 0;
+                foreach (var answer in question.XMLAnswer.OrderBy(p => p.answer_id))
                 {
-                    int i = 0;
-                    foreach (var answer in question.XMLAnswer.OrderBy(p => p.answer_id))
+                    if (answer.answer_user_correct == true)
                     {
-                        if (answer.answer_user_correct == true)
-                        {
-                            o += dl.getAlphabet(i);
-                        }
-                        i++;
+                        o += dl.getAlphabet(i);
                     }
+                    i++;
                 }
             }
             else if (question.question_answered)

@@ -58,33 +58,30 @@ namespace ValmeTix
             }
 
             page.Append("<div class=\"answer-class\">");
-            if (question.XMLAnswer != null)
+            foreach (var answer in question.XMLAnswer.OrderBy(p => p.answer_id))
             {
-                foreach (var answer in question.XMLAnswer.OrderBy(p => p.answer_id))
+                bool is_picked = picked.Contains(answer.answer_unique_id);
+                string label_class = container;
+                if (show_answer)
                 {
-                    bool is_picked = picked.Contains(answer.answer_unique_id);
-                    string label_class = container;
-                    if (show_answer)
+                    if (answer.answer_correct == 1)
                     {
-                        if (answer.answer_correct == 1)
-                        {
-                            label_class += " correct";
-                        }
-                        else if (is_picked)
-                        {
-                            label_class += " incorrect";
-                        }
+                        label_class += " correct";
                     }
-                    page.Append("<label class=\"" + label_class + "\">");
-                    page.Append("<input type=\"" + input_type + "\" name=\"answer\" class=\"answer-input\"" +
-                        " data-answer-id=\"" + WebUtility.HtmlEncode(answer.answer_unique_id) + "\"" +
-                        " data-answer-correct=\"" + answer.answer_correct + "\"" +
-                        (is_picked ? " checked" : "") +
-                        (review ? " disabled" : "") + ">");
-                    page.Append("<span class=\"checkmark\"></span>");
-                    page.Append(answer.answer_html);
-                    page.Append("</label>");
+                    else if (is_picked)
+                    {
+                        label_class += " incorrect";
+                    }
                 }
+                page.Append("<label class=\"" + label_class + "\">");
+                page.Append("<input type=\"" + input_type + "\" name=\"answer\" class=\"answer-input\"" +
+                    " data-answer-id=\"" + WebUtility.HtmlEncode(answer.answer_unique_id) + "\"" +
+                    " data-answer-correct=\"" + answer.answer_correct + "\"" +
+                    (is_picked ? " checked" : "") +
+                    (review ? " disabled" : "") + ">");
+                page.Append("<span class=\"checkmark\"></span>");
+                page.Append(answer.answer_html);
+                page.Append("</label>");
             }
             page.Append("</div>");
 
