@@ -132,6 +132,10 @@ namespace ValmeTix
                                 XmlAttribute sTotalQuestions_node = topic_node.Attributes["sTotalQuestions"];
                                 section_item.section_total_q = Convert.ToInt32(sTotalQuestions_node.Value);
                             }
+                            else
+                            {
+                                section_item.section_total_q = xml_questions.Count(p => p.question_topic_unique_id == nTopicId_node.Value);
+                            }
 
                             if (sect_content != null)
                             {
@@ -163,39 +167,36 @@ namespace ValmeTix
                             section_item.section_total_simulation_q = sec_tot_sim;
                             xml_sections.Add(section_item);
 
-                            if (xml_exam_detail.exam_type == 1)
+                            if (xml_sections.Count > 0)
                             {
-                                if (xml_sections.Count > 0)
-                                {
-                                    JObject topic_json_object = new JObject(
-                                            new JProperty("total_single_q", total_single),
-                                            new JProperty("total_multiple_q", total_multiple),
-                                            new JProperty("total_dragdrop_q", total_dragd),
-                                            new JProperty("total_hotspot_q", total_hotspot),
-                                            new JProperty("total_fillblanks_q", total_fillb),
-                                            new JProperty("total_simulation_q", total_sim),
-                                            new JProperty("sections",
-                                                new JArray(
-                                                    from p in xml_sections
-                                                    select new JObject(
-                                                        new JProperty("sec_u_id", p.section_unique_id),
-                                                        new JProperty("sec_name", p.section_text),
-                                                        new JProperty("sec_total_q", p.section_total_q),
+                                JObject topic_json_object = new JObject(
+                                        new JProperty("total_single_q", total_single),
+                                        new JProperty("total_multiple_q", total_multiple),
+                                        new JProperty("total_dragdrop_q", total_dragd),
+                                        new JProperty("total_hotspot_q", total_hotspot),
+                                        new JProperty("total_fillblanks_q", total_fillb),
+                                        new JProperty("total_simulation_q", total_sim),
+                                        new JProperty("sections",
+                                            new JArray(
+                                                from p in xml_sections
+                                                select new JObject(
+                                                    new JProperty("sec_u_id", p.section_unique_id),
+                                                    new JProperty("sec_name", p.section_text),
+                                                    new JProperty("sec_total_q", p.section_total_q),
 
-                                                        new JProperty("sec_total_single_q", p.section_total_single_q),
-                                                        new JProperty("sec_total_multiple_q", p.section_total_multiple_q),
-                                                        new JProperty("sec_total_dragdrop_q", p.section_total_dragdrop_q),
-                                                        new JProperty("sec_total_hotspot_q", p.section_total_hotspot_q),
-                                                        new JProperty("sec_total_fillblank_q", p.section_total_fillblanks_q),
-                                                        new JProperty("sec_total_simulation_q", p.section_total_simulation_q)
+                                                    new JProperty("sec_total_single_q", p.section_total_single_q),
+                                                    new JProperty("sec_total_multiple_q", p.section_total_multiple_q),
+                                                    new JProperty("sec_total_dragdrop_q", p.section_total_dragdrop_q),
+                                                    new JProperty("sec_total_hotspot_q", p.section_total_hotspot_q),
+                                                    new JProperty("sec_total_fillblank_q", p.section_total_fillblanks_q),
+                                                    new JProperty("sec_total_simulation_q", p.section_total_simulation_q)
 
-                                                        )))
+                                                    )))
 
-                                        );
+                                    );
 
-                                    topic_json = topic_json_object.ToString();
-                                    total_sections = topic_nodes.Count;
-                                }
+                                topic_json = topic_json_object.ToString();
+                                total_sections = topic_nodes.Count;
                             }
                         }
                     }
@@ -344,6 +345,10 @@ namespace ValmeTix
                             XmlAttribute sTotalQuestions_node = topic_node.Attributes["sTotalQuestions"];
                             section_item.section_total_q = Convert.ToInt32(sTotalQuestions_node.Value);
                         }
+                        else
+                        {
+                            section_item.section_total_q = xml_questions.Count(p => p.question_topic_unique_id == nTopicId_node.Value);
+                        }
 
                         if (sect_content != null)
                         {
@@ -375,39 +380,36 @@ namespace ValmeTix
                         section_item.section_total_simulation_q = sec_tot_sim;
                         xml_sections.Add(section_item);
 
-                        if (xml_exam_detail.exam_type == 1)
+                        if (xml_sections.Count > 0)
                         {
-                            if (xml_sections.Count > 0)
-                            {
-                                JObject topic_json_object = new JObject(
-                                        new JProperty("total_single_q", total_single),
-                                        new JProperty("total_multiple_q", total_multiple),
-                                        new JProperty("total_dragdrop_q", total_dragd),
-                                        new JProperty("total_hotspot_q", total_hotspot),
-                                        new JProperty("total_fillblanks_q", total_fillb),
-                                        new JProperty("total_simulation_q", total_sim),
-                                        new JProperty("sections",
-                                            new JArray(
-                                                from p in xml_sections
-                                                select new JObject(
-                                                    new JProperty("sec_u_id", p.section_unique_id),
-                                                    new JProperty("sec_name", p.section_text),
-                                                    new JProperty("sec_total_q", p.section_total_q),
+                            JObject topic_json_object = new JObject(
+                                    new JProperty("total_single_q", total_single),
+                                    new JProperty("total_multiple_q", total_multiple),
+                                    new JProperty("total_dragdrop_q", total_dragd),
+                                    new JProperty("total_hotspot_q", total_hotspot),
+                                    new JProperty("total_fillblanks_q", total_fillb),
+                                    new JProperty("total_simulation_q", total_sim),
+                                    new JProperty("sections",
+                                        new JArray(
+                                            from p in xml_sections
+                                            select new JObject(
+                                                new JProperty("sec_u_id", p.section_unique_id),
+                                                new JProperty("sec_name", p.section_text),
+                                                new JProperty("sec_total_q", p.section_total_q),
 
-                                                    new JProperty("sec_total_single_q", p.section_total_single_q),
-                                                    new JProperty("sec_total_multiple_q", p.section_total_multiple_q),
-                                                    new JProperty("sec_total_dragdrop_q", p.section_total_dragdrop_q),
-                                                    new JProperty("sec_total_hotspot_q", p.section_total_hotspot_q),
-                                                    new JProperty("sec_total_fillblank_q", p.section_total_fillblanks_q),
-                                                    new JProperty("sec_total_simulation_q", p.section_total_simulation_q)
+                                                new JProperty("sec_total_single_q", p.section_total_single_q),
+                                                new JProperty("sec_total_multiple_q", p.section_total_multiple_q),
+                                                new JProperty("sec_total_dragdrop_q", p.section_total_dragdrop_q),
+                                                new JProperty("sec_total_hotspot_q", p.section_total_hotspot_q),
+                                                new JProperty("sec_total_fillblank_q", p.section_total_fillblanks_q),
+                                                new JProperty("sec_total_simulation_q", p.section_total_simulation_q)
 
-                                                    )))
+                                                )))
 
-                                    );
+                                );
 
-                                topic_json = topic_json_object.ToString();
-                                total_sections = topic_nodes.Count;
-                            }
+                            topic_json = topic_json_object.ToString();
+                            total_sections = topic_nodes.Count;
                         }
                     }
                 }
