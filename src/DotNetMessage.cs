@@ -13,14 +13,14 @@ namespace ValmeTix
         public void get_message(string message)
         {
             // A null message is ignored and nothing is recorded or shown.
-            if (message is null == false)
+            if (message != null)
             {
                 int q_index;
                 bool answer_correct_user;
                 JObject jData = JObject.Parse(message);
-                // o stays null when no option is picked or the type is not matched, and null is
-                // what reaches the answer list.
-                string o = null, q_type, q_id = null, a_id = null;
+                // answer_text stays null when no option is picked or the type is not matched, and
+                // null is what reaches the answer list.
+                string answer_text = null, q_type, q_id = null, a_id = null;
                 q_index = System.Convert.ToInt32(jData["q_index"]);
                 q_id = jData["q_id"].ToString();
                 q_type = jData["q_type"].ToString();
@@ -42,17 +42,12 @@ namespace ValmeTix
                     // letters for 0 and 2 are joined.
                     foreach (var el in jData["answers"].Children())
                     {
-                        bool answer_correct_user_a;
-                        a_id = null;
                         a_id = el["answer_id"].ToString();
-                        el["answer_correct"].ToString();
-                        answer_correct_user_a = System.Convert.ToBoolean(el["answer_by_user"].ToString());
+                        bool answer_correct_user_a = System.Convert.ToBoolean(el["answer_by_user"].ToString());
                         ql.XMLAnswer.Where(p => p.answer_unique_id == a_id).SingleOrDefault().answer_user_correct = answer_correct_user_a;
                         if (answer_correct_user_a == true)
                         {
-                            string abc;
-                            abc = dl.getAlphabet(i);
-                            o += abc;
+                            answer_text += dl.getAlphabet(i);
                         }
                         i++;
                     }
@@ -62,39 +57,34 @@ namespace ValmeTix
                     int i = 0;
                     foreach (var el in jData["answers"].Children())
                     {
-                        bool answer_correct_user_a;
-                        a_id = null;
                         a_id = el["answer_id"].ToString();
-                        el["answer_correct"].ToString();
-                        answer_correct_user_a = System.Convert.ToBoolean(el["answer_by_user"].ToString());
+                        bool answer_correct_user_a = System.Convert.ToBoolean(el["answer_by_user"].ToString());
                         ql.XMLAnswer.Where(p => p.answer_unique_id == a_id).SingleOrDefault().answer_user_correct = answer_correct_user_a;
                         if (answer_correct_user_a == true)
                         {
-                            string abc;
-                            abc = dl.getAlphabet(i);
-                            o += abc;
+                            answer_text += dl.getAlphabet(i);
                         }
                         i++;
                     }
                 }
                 else if (q_type == "3")
                 {
-                    o = "[DRAG DROP]";
+                    answer_text = "[DRAG DROP]";
                 }
                 else if (q_type == "4")
                 {
-                    o = "[HOT SPOT]";
+                    answer_text = "[HOT SPOT]";
                 }
                 else if (q_type == "5")
                 {
-                    o = "[FILL BLANK]";
+                    answer_text = "[FILL BLANK]";
                 }
                 else if (q_type == "6")
                 {
-                    o = "[SIMULATION]";
+                    answer_text = "[SIMULATION]";
                 }
-                // q_index selects the row in the exam window's answer list that shows o.
-                ExamWindow._ExamForm.Change_obl_val(q_index, o);
+                // q_index selects the row in the exam window's answer list that shows answer_text.
+                ExamWindow._ExamForm.Change_answer_text(q_index, answer_text);
             }
 
         }

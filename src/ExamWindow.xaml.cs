@@ -142,13 +142,13 @@ namespace ValmeTix
         }
 
         /// <summary>
-        /// Called by DotNetMessage from the page's thread: puts the picked letters on row q_index.
+        /// Called by DotNetMessage from the page's thread: puts the answer text on row q_index.
         /// </summary>
-        public void Change_obl_val(int q_index, string o)
+        public void Change_answer_text(int q_index, string answer_text)
         {
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                answer_rows[q_index].q_answer = o;
+                answer_rows[q_index].q_answer = answer_text;
             }));
         }
 
@@ -179,7 +179,7 @@ namespace ValmeTix
         /// </summary>
         private string Answer_letters(XMLQuestionsListViewModel question)
         {
-            string o = null;
+            string answer_text = null;
             if (question.question_type == 1 || question.question_type == 2)
             {
                 int i = 0;
@@ -187,7 +187,7 @@ namespace ValmeTix
                 {
                     if (answer.answer_user_correct == true)
                     {
-                        o += dl.getAlphabet(i);
+                        answer_text += dl.getAlphabet(i);
                     }
                     i++;
                 }
@@ -196,22 +196,22 @@ namespace ValmeTix
             {
                 if (question.question_type == 3)
                 {
-                    o = "[DRAG DROP]";
+                    answer_text = "[DRAG DROP]";
                 }
                 else if (question.question_type == 4)
                 {
-                    o = "[HOT SPOT]";
+                    answer_text = "[HOT SPOT]";
                 }
                 else if (question.question_type == 5)
                 {
-                    o = "[FILL BLANK]";
+                    answer_text = "[FILL BLANK]";
                 }
                 else if (question.question_type == 6)
                 {
-                    o = "[SIMULATION]";
+                    answer_text = "[SIMULATION]";
                 }
             }
-            return o;
+            return answer_text;
         }
 
         private string Mark_text(XMLQuestionsListViewModel question)
