@@ -24,8 +24,6 @@ namespace ValmeTix
         MainModel md = new MainModel();
         DatalayerClass dl = new DatalayerClass();
 
-        JqueryCss _js = new JqueryCss();
-
         public static List<AnswersList> Answers_List = new List<AnswersList>();
         private OptionsViewModel all_options = new OptionsViewModel();
 
@@ -89,7 +87,7 @@ namespace ValmeTix
                 }
 
                 // Only questions explicitly flagged incorrect are counted here. Unanswered
-                // questions are counted separately at 78.
+                // questions are counted separately above.
                 int q_incorrect = GlobalVar.Questions_List.Count(p => p.question_user_answer_correct == false);
                 if (q_incorrect > 0)
                 {
@@ -143,21 +141,21 @@ namespace ValmeTix
                 reviewIncorrect.Visibility = Visibility.Collapsed;
             }
 
-            InitializeChromium();
+            Show_Result();
         }
 
 
 
-        public void InitializeChromium()
+        public void Show_Result()
         {
             string elapsedTime = null;
             string totalMinsString = null;
-            string _yourScore = null;
-            string _yourScoreR = null;
+            string _examTitle = null;
+            string _yourScoreText = null;
 
             double _yourScorePrec = 0;
             double _yourScoreCorrect = 0;
-            double _qPrec = 0;
+            double _qCorrect = 0;
 
             string _total_q = null;
 
@@ -170,34 +168,32 @@ namespace ValmeTix
             if (from_form == 0)
             {
                 _total_q = GlobalVar.Questions_List.Count.ToString();
-                _yourScore = GlobalVar.exam_detail.exam_vendor + " " + GlobalVar.exam_detail.exam_code + " (" + GlobalVar.exam_detail.exam_desc + ")";
-                _qPrec = Convert.ToDouble(GlobalVar.Questions_List.Count(p => p.question_user_answer_correct));
+                _examTitle = GlobalVar.exam_detail.exam_vendor + " " + GlobalVar.exam_detail.exam_code + " (" + GlobalVar.exam_detail.exam_desc + ")";
+                _qCorrect = Convert.ToDouble(GlobalVar.Questions_List.Count(p => p.question_user_answer_correct));
                 // This is the overall percentage of questions answered correctly, rounded to a
                 // whole number. For example, 17 correct out of 20 gives 85. Pass/fail and every
                 // score display depend on this value.
-                _yourScoreCorrect = Math.Round(100 * _qPrec / GlobalVar.Questions_List.Count());
+                _yourScoreCorrect = Math.Round(100 * _qCorrect / GlobalVar.Questions_List.Count());
 
                 if (GlobalVar.Topics_List.Count() > 0)
                 {
                     int y = 1;
                     foreach (var item in GlobalVar.Topics_List)
                     {
-                        string tempQT = null;
-                        tempQT = item.section_text;
-                        string temp_qt_uni_id = null;
-                        temp_qt_uni_id = item.section_unique_id;
+                        string section_title = item.section_text;
+                        string section_unique_id = item.section_unique_id;
 
-                        double q_total = Convert.ToDouble(GlobalVar.Questions_List.Count(p => p.question_topic_unique_id == temp_qt_uni_id));
+                        double q_total = Convert.ToDouble(GlobalVar.Questions_List.Count(p => p.question_topic_unique_id == section_unique_id));
                         // Sections with no questions in this session are skipped. The row number y
                         // only goes up for sections that are listed, so the numbering has no gaps.
                         if (q_total != 0)
                         {
-                            double q_correct = Convert.ToDouble(GlobalVar.Questions_List.Count(p => p.question_user_answer_correct == true && p.question_topic_unique_id == temp_qt_uni_id));
+                            double q_correct = Convert.ToDouble(GlobalVar.Questions_List.Count(p => p.question_user_answer_correct == true && p.question_topic_unique_id == section_unique_id));
                             var q_prec = Math.Round(100 * q_correct / q_total);
 
 
                             SectionsResultViewModel qrS = new SectionsResultViewModel();
-                            qrS.sec_title = y.ToString() + ". " + tempQT;
+                            qrS.sec_title = y.ToString() + ". " + section_title;
                             qrS.sec_questions = q_total.ToString();
                             qrS.sec_prec = q_prec.ToString() + "%";
                             sections_details.Add(qrS);
@@ -228,14 +224,14 @@ namespace ValmeTix
 
                 if(_yourScoreCorrect == 0)
                 {
-                    _yourScoreR = "0";
+                    _yourScoreText = "0";
                 }
                 else
                 {
                     // The shown score is the percentage with a "0" appended, which puts it on a
                     // 0–1000 scale. For example, 85 is shown as "850". Zero is handled separately
                     // so it reads "0" rather than "00".
-                    _yourScoreR = _yourScoreCorrect.ToString() + "0";
+                    _yourScoreText = _yourScoreCorrect.ToString() + "0";
                 }
 
 
@@ -244,11 +240,11 @@ namespace ValmeTix
                     // The allowed time is stored in minutes and is turned into seconds here. The
                     // elapsed value is passed to FromSeconds unchanged. For example, 90 minutes
                     // becomes 5400 seconds and is shown as "01:30:00".
-                    var temp_total_mins_ticks = Convert.ToInt32(GlobalVar.session_detail.session_timer_min) * 60;
-                    var temp_elapsed_mins_ticks = Convert.ToInt32(GlobalVar.session_detail.session_timer_elapsed_min);
+                    var temp_total_seconds = Convert.ToInt32(GlobalVar.session_detail.session_timer_min) * 60;
+                    var temp_elapsed_seconds = Convert.ToInt32(GlobalVar.session_detail.session_timer_elapsed_min);
 
-                    TimeSpan interval_total_mins_timeSpan = TimeSpan.FromSeconds(temp_total_mins_ticks);
-                    TimeSpan interval_elapsed_mins_timeSpan = TimeSpan.FromSeconds(temp_elapsed_mins_ticks);
+                    TimeSpan interval_total_mins_timeSpan = TimeSpan.FromSeconds(temp_total_seconds);
+                    TimeSpan interval_elapsed_mins_timeSpan = TimeSpan.FromSeconds(temp_elapsed_seconds);
                     // With the "hh" format only the hours within a day (0–23) are printed. Whole
                     // days in the span do not appear.
                     totalMinsString = interval_total_mins_timeSpan.ToString(@"hh\:mm\:ss");
@@ -261,7 +257,7 @@ namespace ValmeTix
             else
             {
                 _total_q = GlobalVar.session_detail.session_take_questions.ToString();
-                _yourScore = GlobalVar.exam_file_detail.file_vendor + " " + GlobalVar.exam_file_detail.file_code + " (" + GlobalVar.exam_file_detail.file_desc + ")";
+                _examTitle = GlobalVar.exam_file_detail.file_vendor + " " + GlobalVar.exam_file_detail.file_code + " (" + GlobalVar.exam_file_detail.file_desc + ")";
                 // In dashboard mode the stored session score is used directly as the percentage.
                 _yourScoreCorrect = Convert.ToDouble(GlobalVar.session_detail.session_obtained_score);
 
@@ -276,22 +272,22 @@ namespace ValmeTix
 
                 if (_yourScoreCorrect == 0)
                 {
-                    _yourScoreR = "0";
+                    _yourScoreText = "0";
                 }
                 else
                 {
-                    _yourScoreR = _yourScoreCorrect.ToString() + "0";
+                    _yourScoreText = _yourScoreCorrect.ToString() + "0";
                 }
 
 
 
                 if (GlobalVar.session_detail.session_timer_on == 1)
                 {
-                    var temp_total_mins_ticks = Convert.ToInt32(GlobalVar.session_detail.session_timer_min) * 60;
-                    var temp_elapsed_mins_ticks = Convert.ToInt32(GlobalVar.session_detail.session_timer_elapsed_min);
+                    var temp_total_seconds = Convert.ToInt32(GlobalVar.session_detail.session_timer_min) * 60;
+                    var temp_elapsed_seconds = Convert.ToInt32(GlobalVar.session_detail.session_timer_elapsed_min);
 
-                    TimeSpan interval_total_mins_timeSpan = TimeSpan.FromSeconds(temp_total_mins_ticks);
-                    TimeSpan interval_elapsed_mins_timeSpan = TimeSpan.FromSeconds(temp_elapsed_mins_ticks);
+                    TimeSpan interval_total_mins_timeSpan = TimeSpan.FromSeconds(temp_total_seconds);
+                    TimeSpan interval_elapsed_mins_timeSpan = TimeSpan.FromSeconds(temp_elapsed_seconds);
                     totalMinsString = interval_total_mins_timeSpan.ToString(@"hh\:mm\:ss");
                     elapsedTime = interval_elapsed_mins_timeSpan.ToString(@"hh\:mm\:ss");
 
@@ -349,7 +345,7 @@ namespace ValmeTix
                 yourGrade.Text = "Grade: Pass";
                 yourGrade.Foreground = Brushes.Green;
 
-                yourScore.Text = _yourScoreR;
+                yourScore.Text = _yourScoreText;
                 yourScore.Foreground = Brushes.Green;
 
                 yourScorePrec.Value = _yourScorePrec;
@@ -361,14 +357,14 @@ namespace ValmeTix
                 yourGrade.Text = "Grade: Fail";
                 yourGrade.Foreground = Brushes.Red;
 
-                yourScore.Text = _yourScoreR;
+                yourScore.Text = _yourScoreText;
                 yourScore.Foreground = Brushes.Red;
 
                 yourScorePrec.Value = _yourScorePrec;
                 yourScorePrec.Foreground = Brushes.Red;
             }
 
-            examTitle.Text = _yourScore;
+            examTitle.Text = _examTitle;
             candidateName.Text = GlobalVar.session_detail.session_candidate_name;
             examDateTime.Text = temp_date_time;
             totalQuestions.Text = _total_q;
@@ -401,7 +397,7 @@ namespace ValmeTix
                                                              select new JObject(
                                                              new JProperty("sec_id", p.section_unique_id),
                                                              new JProperty("sec_name", p.section_text),
-                                                             new JProperty("sec_total_q", Convert.ToInt32(GlobalVar.Questions_List.Count(p1 => p1.question_topic_unique_id == p.section_unique_id))),
+                                                             new JProperty("sec_total_q", GlobalVar.Questions_List.Count(p1 => p1.question_topic_unique_id == p.section_unique_id)),
                                                              new JProperty("sec_prec_correct", calculate_topic_prec(GlobalVar.Questions_List.Count(p1 => p1.question_topic_unique_id == p.section_unique_id), GlobalVar.Questions_List.Count(p1 => p1.question_user_answer_correct == true && p1.question_topic_unique_id == p.section_unique_id)))))));
 
 
@@ -416,8 +412,7 @@ namespace ValmeTix
                 {
                     if (p.question_comment != "" && p.question_comment != null)
                     {
-                        string result4 = Convert.ToBase64String(UTF8Encoding.UTF8.GetBytes(p.question_comment));
-                        p.question_comment = result4;  
+                        p.question_comment = Convert.ToBase64String(UTF8Encoding.UTF8.GetBytes(p.question_comment));
                     }
                     else
                     {
@@ -436,7 +431,7 @@ namespace ValmeTix
                                                              new JProperty("q_t", p.question_type),
                                                              new JProperty("q_usr_corr", p.question_user_answer_correct),
                                                              new JProperty("q_usr_mark", p.question_marked),
-                                                             new JProperty("q_usr_note", p.question_comment == null ? null : p.question_comment),
+                                                             new JProperty("q_usr_note", p.question_comment),
                                                              new JProperty("q_usr_map",  p.question_type == 3 || p.question_type == 4 || p.question_type == 5 ? p.question_map_user : null),
                                                              new JProperty("answers", new JArray(from x in p.XMLAnswer
                                                                                                  select new JObject(
@@ -453,18 +448,18 @@ namespace ValmeTix
                     // none, the result is null.
                     var updateSession = (from p in context.SessionExam where p.session_exam_id == GlobalVar.session_detail.session_exam_id select p).SingleOrDefault();
                     updateSession.session_obtained_score = (int)(GlobalVar.session_detail.session_obtained_score);
-                    // The end time is saved as a DateTime tick count in text form. The start time
-                    // is read at 311 as a Unix timestamp, so the two values use different units.
+                    // The end time is saved as a DateTime tick count in text form. Show_Result reads
+                    // the start time as a Unix timestamp, so the two values use different units.
                     updateSession.session_exam_end_time = DateTime.Now.Ticks.ToString();
                     updateSession.session_ended = 1;
                     updateSession.session_save = null;
                     updateSession.session_save_time = null;
-                    updateSession.session_index = (int)(GlobalVar.session_detail.session_index);
+                    updateSession.session_index = GlobalVar.session_detail.session_index;
                     // The elapsed time is written only when it has a value, so an existing stored
                     // value is kept otherwise.
                     if(GlobalVar.session_detail.session_timer_elapsed_min != null)
                     {
-                        updateSession.session_timer_elapsed_min = (int)(GlobalVar.session_detail.session_timer_elapsed_min);
+                        updateSession.session_timer_elapsed_min = GlobalVar.session_detail.session_timer_elapsed_min;
                     }
                     
                     updateSession.session_sectiions_json = jsonString_section;
