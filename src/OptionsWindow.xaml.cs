@@ -155,7 +155,7 @@ namespace ValmeTix
         {
             Int64 shuffle_questions = 0; Int64 shuffle_choices = 0; Int64 review_btn = 0;
             Int64 answer_btn = 0; Int64 pause_btn = 0; Int64 prev_btn = 0;
-            string firstname = null;
+            string candidate_name = null;
             Int64 is_proxy = 0;
             string proxy_address = null;
             string proxy_port = null;
@@ -173,11 +173,11 @@ namespace ValmeTix
             // empty string and the fallback is seldom used.
             if (textBoxCandidateName.Text != null)
             {
-                firstname = textBoxCandidateName.Text.Trim();
+                candidate_name = textBoxCandidateName.Text.Trim();
             }
             else
             {
-                firstname = "Candidate Name";
+                candidate_name = "Candidate Name";
             }
 
 
@@ -206,8 +206,7 @@ namespace ValmeTix
 
             // Index order must match the ComboBox items in the XAML: index 4 saves 110. The
             // constructor always sets an index, so the switch always gets a valid one.
-            int item_index = comboBoxTextSize.SelectedIndex;
-            switch (item_index)
+            switch (comboBoxTextSize.SelectedIndex)
             {
                 case 0:
                     text_size = 67;
@@ -237,24 +236,24 @@ namespace ValmeTix
 
                 // SingleOrDefault returns null when row 1 is missing, and the assignments below
                 // would then throw; the row must already exist.
-                var query = db.MainOption
+                var option_row = db.MainOption
                     .Where(p => p.option_id == 1)
                     .SingleOrDefault();
-                query.option_id = 1;
-                query.option_default_name = firstname;
-                query.option_review_btn = (int)review_btn;
-                query.option_prev_btn = (int)prev_btn;
-                query.option_show_answer_btn = (int)answer_btn;
-                query.option_pause_btn = (int)pause_btn;
-                query.option_shuffle_question = (int)shuffle_questions;
-                query.option_shuffle_options = (int)shuffle_choices;
-                query.option_text_size = (int)text_size;
-                query.option_use_proxy = (int)is_proxy;
-                query.option_proxy_address = proxy_address;
-                query.option_proxy_port = proxy_port;
-                query.option_proxy_protocol = (int)proxy_protocol;
-                query.option_username = proxy_username;
-                query.option_password = proxy_password;
+                option_row.option_id = 1;
+                option_row.option_default_name = candidate_name;
+                option_row.option_review_btn = review_btn;
+                option_row.option_prev_btn = prev_btn;
+                option_row.option_show_answer_btn = answer_btn;
+                option_row.option_pause_btn = pause_btn;
+                option_row.option_shuffle_question = shuffle_questions;
+                option_row.option_shuffle_options = shuffle_choices;
+                option_row.option_text_size = text_size;
+                option_row.option_use_proxy = is_proxy;
+                option_row.option_proxy_address = proxy_address;
+                option_row.option_proxy_port = proxy_port;
+                option_row.option_proxy_protocol = proxy_protocol;
+                option_row.option_username = proxy_username;
+                option_row.option_password = proxy_password;
                 db.SaveChanges();
             }
             this.Hide();
