@@ -17,7 +17,7 @@ namespace ValmeTix
     private DatalayerClass dl;
     internal TextBlock engine_label;
     internal TextBlock copyright_label;
-    internal TextBlock copyright_ladbel;
+    internal TextBlock rights_label;
     private bool _contentLoaded;
 
     public AboutWindow()
@@ -79,7 +79,7 @@ namespace ValmeTix
           this.copyright_label = (TextBlock) target;
           break;
         case 3:
-          this.copyright_ladbel = (TextBlock) target;
+          this.rights_label = (TextBlock) target;
           break;
         case 4:
           ((Hyperlink) target).RequestNavigate += new RequestNavigateEventHandler(this.Hyperlink_RequestNavigate);

@@ -99,8 +99,8 @@ namespace ValmeTix
                     activation_date_panel.Visibility = Visibility.Visible;
                     if (file_details.file_activated_date != null)
                     {
-                        DateTime date_added = dl.UnixTimeStampToDateTime(Convert.ToInt64(file_details.file_activated_date));
-                        labelActivationDate.Text = date_added.ToString("MMM dd, yyyy");
+                        DateTime date_activated = dl.UnixTimeStampToDateTime(Convert.ToInt64(file_details.file_activated_date));
+                        labelActivationDate.Text = date_activated.ToString("MMM dd, yyyy");
                     }
                 }
                 else
