@@ -36,7 +36,6 @@ namespace ValmeTix
                         XmlAttribute exam_description_node = exam_node.Attributes["description"];
 
                         XmlAttribute exam_version_node = exam_node.Attributes["version"];
-                        XmlAttribute exam_utime_node = exam_node.Attributes["utime"];
                         XmlAttribute nExamId_node = exam_node.Attributes["nExamId"];
                         XmlAttribute dbExamId_node = exam_node.Attributes["dbExamId"];
 
@@ -74,7 +73,6 @@ namespace ValmeTix
                         XmlAttribute question_type_node = question_node.Attributes["type"];
                         XmlAttribute question_status_node = question_node.Attributes["status"];
                         XmlAttribute question_unique_id_node = question_node.Attributes["nQuestionId"];
-                        XmlAttribute question_id_node = question_node.Attributes["nQuestionNum"];
                         XmlAttribute question_topic_id_node = null;
                         if (question_node.Attributes["nTopicId"] != null)
                         {
@@ -120,8 +118,7 @@ namespace ValmeTix
                             XmlAttribute sDescription_node = topic_node.Attributes["sDescription"];
 
                             XMLSectionViewModel section_item = new XMLSectionViewModel();
-                            string sect_content = null;
-                            sect_content = topic_node.InnerText;
+                            string sect_content = topic_node.InnerText;
 
                             section_item.section_id = nTopicNum_node.Value;
                             section_item.section_text = sDescription_node.Value;
@@ -248,7 +245,6 @@ namespace ValmeTix
                     XmlAttribute exam_description_node = exam_node.Attributes["description"];
 
                     XmlAttribute exam_version_node = exam_node.Attributes["version"];
-                    XmlAttribute exam_utime_node = exam_node.Attributes["utime"];
                     XmlAttribute nExamId_node = exam_node.Attributes["nExamId"];
                     XmlAttribute dbExamId_node = exam_node.Attributes["dbExamId"];
 
@@ -287,7 +283,6 @@ namespace ValmeTix
                     XmlAttribute question_type_node = question_node.Attributes["type"];
                     XmlAttribute question_status_node = question_node.Attributes["status"];
                     XmlAttribute question_unique_id_node = question_node.Attributes["nQuestionId"];
-                    XmlAttribute question_id_node = question_node.Attributes["nQuestionNum"];
                     XmlAttribute question_topic_id_node = null;
                     if (question_node.Attributes["nTopicId"] != null)
                     {
@@ -333,8 +328,7 @@ namespace ValmeTix
                         XmlAttribute sDescription_node = topic_node.Attributes["sDescription"];
 
                         XMLSectionViewModel section_item = new XMLSectionViewModel();
-                        string sect_content = null;
-                        sect_content = topic_node.InnerText;
+                        string sect_content = topic_node.InnerText;
 
                         section_item.section_id = nTopicNum_node.Value;
                         section_item.section_text = sDescription_node.Value;
@@ -462,7 +456,6 @@ namespace ValmeTix
                         XmlAttribute exam_vendor_node = exam_node.Attributes["vendor"];
                         XmlAttribute exam_description_node = exam_node.Attributes["description"];
                         XmlAttribute exam_version_node = exam_node.Attributes["version"];
-                        XmlAttribute exam_utime_node = exam_node.Attributes["utime"];
 
                         XmlAttribute nExamId_node = exam_node.Attributes["nExamId"];
                         XmlAttribute dbExamId_node = exam_node.Attributes["dbExamId"];
@@ -542,12 +535,11 @@ namespace ValmeTix
                                     foreach (XmlNode topic_node in topic_nodes)
                                     {
                                         XMLSectionViewModel section_item = new XMLSectionViewModel();
-                                        string sect_content = null;
+                                        string sect_content = topic_node.InnerText;
                                         XmlAttribute nTopicId_node = topic_node.Attributes["nTopicId"];
                                         XmlAttribute nTopicNum_node = topic_node.Attributes["nTopicNum"];
                                         XmlAttribute sDescription_node = topic_node.Attributes["sDescription"];
 
-                                        sect_content = topic_node.InnerText;
                                         section_item.section_id = nTopicNum_node.Value;
                                         section_item.section_text = sDescription_node.Value;
                                         section_item.section_unique_id = nTopicId_node.Value;
@@ -567,7 +559,6 @@ namespace ValmeTix
                                     XmlAttribute question_type_node = question_node.Attributes["type"];
                                     XmlAttribute question_status_node = question_node.Attributes["status"];
                                     XmlAttribute question_unique_id_node = question_node.Attributes["nQuestionId"];
-                                    XmlAttribute question_id_node = question_node.Attributes["nQuestionNum"];
                                     XmlAttribute question_topic_id_node = question_node.Attributes["nTopicId"];
 
                                     XmlNode question_html = question_node.SelectSingleNode("qcontent");
@@ -600,15 +591,14 @@ namespace ValmeTix
                                     //get answers
                                     foreach (XmlNode answer_node in answer_nodes)
                                     {
-                                        string ans_mark = null;
+                                        string answer_html = answer_node.InnerText;
                                         XmlAttribute answer_mark_node = answer_node.Attributes["correct"];
                                         XmlAttribute answer_unique_id_node = answer_node.Attributes["nAnswerId"];
-                                        ans_mark = answer_node.InnerText;
 
                                         XMLAnswerViewModel xml_answer = new XMLAnswerViewModel();
                                         xml_answer.answer_correct = Convert.ToInt32(answer_mark_node.Value);
                                         xml_answer.answer_unique_id = answer_unique_id_node.Value;
-                                        xml_answer.answer_html = ans_mark;
+                                        xml_answer.answer_html = answer_html;
                                         xml_answers.Add(xml_answer);
                                     }
                                     if (xml_answers.Count > 0)
@@ -622,7 +612,6 @@ namespace ValmeTix
                                                     xml_answers.Shuffle();
                                                     q_item.XMLAnswer = xml_answers;
                                                     //rearrange
-                                                    q_item.XMLAnswer = xml_answers;
                                                     int x = 1;
                                                     foreach (XMLAnswerViewModel q in q_item.XMLAnswer)
                                                     {
@@ -634,7 +623,6 @@ namespace ValmeTix
                                                 {
                                                     q_item.XMLAnswer = xml_answers;
                                                     //rearrange
-                                                    q_item.XMLAnswer = xml_answers;
                                                     int x = 1;
                                                     foreach (XMLAnswerViewModel q in q_item.XMLAnswer)
                                                     {
@@ -648,7 +636,6 @@ namespace ValmeTix
                                             {
                                                 q_item.XMLAnswer = xml_answers;
                                                 //rearrange
-                                                q_item.XMLAnswer = xml_answers;
                                                 int x = 1;
                                                 foreach (XMLAnswerViewModel q in q_item.XMLAnswer)
                                                 {
@@ -690,12 +677,11 @@ namespace ValmeTix
                                 foreach (XmlNode topic_node in topic_nodes)
                                 {
                                     XMLSectionViewModel section_item = new XMLSectionViewModel();
-                                    string sect_content = null;
+                                    string sect_content = topic_node.InnerText;
                                     XmlAttribute nTopicId_node = topic_node.Attributes["nTopicId"];
                                     XmlAttribute nTopicNum_node = topic_node.Attributes["nTopicNum"];
                                     XmlAttribute sDescription_node = topic_node.Attributes["sDescription"];
 
-                                    sect_content = topic_node.InnerText;
                                     section_item.section_id = nTopicNum_node.Value;
                                     section_item.section_text = sDescription_node.Value;
                                     section_item.section_unique_id = nTopicId_node.Value;
@@ -716,7 +702,6 @@ namespace ValmeTix
                                 XmlAttribute question_type_node = question_node.Attributes["type"];
                                 XmlAttribute question_status_node = question_node.Attributes["status"];
                                 XmlAttribute question_unique_id_node = question_node.Attributes["nQuestionId"];
-                                XmlAttribute question_id_node = question_node.Attributes["nQuestionNum"];
                                 XmlAttribute question_topic_id_node = question_node.Attributes["nTopicId"];
 
                                 XmlNode question_html = question_node.SelectSingleNode("qcontent");
@@ -748,15 +733,14 @@ namespace ValmeTix
                                 //get answers
                                 foreach (XmlNode answer_node in answer_nodes)
                                 {
-                                    string ans_mark = null;
+                                    string answer_html = answer_node.InnerText;
                                     XmlAttribute answer_mark_node = answer_node.Attributes["correct"];
                                     XmlAttribute answer_unique_id_node = answer_node.Attributes["nAnswerId"];
-                                    ans_mark = answer_node.InnerText;
 
                                     XMLAnswerViewModel xml_answer = new XMLAnswerViewModel();
                                     xml_answer.answer_correct = Convert.ToInt32(answer_mark_node.Value);
                                     xml_answer.answer_unique_id = answer_unique_id_node.Value;
-                                    xml_answer.answer_html = ans_mark;
+                                    xml_answer.answer_html = answer_html;
                                     xml_answers.Add(xml_answer);
                                 }
                                 if (xml_answers.Count > 0)
@@ -846,15 +830,15 @@ namespace ValmeTix
                             if (session_detail.session_shuffle_questions == 1)
                             {
                                 xml_questions.Shuffle();
-                                List<XMLQuestionsListViewModel> m = new List<XMLQuestionsListViewModel>();
+                                List<XMLQuestionsListViewModel> numbered_questions = new List<XMLQuestionsListViewModel>();
                                 int q_id = 1;
-                                foreach (XMLQuestionsListViewModel z in xml_questions)
+                                foreach (XMLQuestionsListViewModel question in xml_questions)
                                 {
-                                    z.question_id = q_id;
-                                    m.Add(z);
+                                    question.question_id = q_id;
+                                    numbered_questions.Add(question);
                                     q_id++;
                                 }
-                                return Tuple.Create(m, xml_topics, xml_exam_detail, error_message);
+                                return Tuple.Create(numbered_questions, xml_topics, xml_exam_detail, error_message);
                             }
                             else
                             {
@@ -868,48 +852,47 @@ namespace ValmeTix
                         int range_from_ = Convert.ToInt32(nums[0]);
                         int range_to_ = Convert.ToInt32(nums[1]);
 
-                        List<XMLQuestionsListViewModel> m_ = new List<XMLQuestionsListViewModel>();
+                        List<XMLQuestionsListViewModel> range_questions = new List<XMLQuestionsListViewModel>();
                         int q_id_ = 1;
-                        foreach (XMLQuestionsListViewModel z in xml_questions)
+                        foreach (XMLQuestionsListViewModel question in xml_questions)
                         {
-                            if (z.question_id >= range_from_ && z.question_id <= range_to_)
+                            if (question.question_id >= range_from_ && question.question_id <= range_to_)
                             {
-                                z.question_id = q_id_;
-                                m_.Add(z);
+                                question.question_id = q_id_;
+                                range_questions.Add(question);
                                 q_id_++;
                             }
                         }
 
-                        return Tuple.Create(m_, xml_topics, xml_exam_detail, error_message);
+                        return Tuple.Create(range_questions, xml_topics, xml_exam_detail, error_message);
                     }
                 }
                 else
                 {
-                    List<XMLQuestionsListViewModel> q = new List<XMLQuestionsListViewModel>();
+                    List<XMLQuestionsListViewModel> section_questions = new List<XMLQuestionsListViewModel>();
                     int q_id = 1;
                     foreach (SessionSectionsListViewModel sec in session_detail.session_selected_sections)
                     {
                         if (sec.sec_unique_id != "1" && sec.sec_unique_id != "2" && sec.sec_unique_id != "3" && sec.sec_unique_id != "4" && sec.sec_unique_id != "5" && sec.sec_unique_id != "6")
                         {
 
-                            foreach (XMLQuestionsListViewModel qa in xml_questions.Where(p => p.question_topic_unique_id == sec.sec_unique_id).ToList())
+                            foreach (XMLQuestionsListViewModel question in xml_questions.Where(p => p.question_topic_unique_id == sec.sec_unique_id).ToList())
                             {
 
-                                qa.question_id = q_id;
+                                question.question_id = q_id;
 
-                                q.Add(qa);
+                                section_questions.Add(question);
                                 q_id++;
                             }
                         }
                         else
                         {
 
-                            int? question_type = null;
-                            question_type = Convert.ToInt32(sec.sec_unique_id);
-                            foreach (XMLQuestionsListViewModel xo in xml_questions.Where(p => p.question_type == question_type).ToList())
+                            int question_type = Convert.ToInt32(sec.sec_unique_id);
+                            foreach (XMLQuestionsListViewModel question in xml_questions.Where(p => p.question_type == question_type).ToList())
                             {
-                                xo.question_id = q_id;
-                                q.Add(xo);
+                                question.question_id = q_id;
+                                section_questions.Add(question);
                                 q_id++;
                             }
                         }
@@ -918,20 +901,20 @@ namespace ValmeTix
 
                     if (session_detail.session_shuffle_questions == 1)
                     {
-                        q.Shuffle();
-                        List<XMLQuestionsListViewModel> u = new List<XMLQuestionsListViewModel>();
+                        section_questions.Shuffle();
+                        List<XMLQuestionsListViewModel> numbered_questions = new List<XMLQuestionsListViewModel>();
                         int q_id_ = 1;
-                        foreach (XMLQuestionsListViewModel y in q)
+                        foreach (XMLQuestionsListViewModel question in section_questions)
                         {
-                            y.question_id = q_id_;
-                            u.Add(y);
+                            question.question_id = q_id_;
+                            numbered_questions.Add(question);
                             q_id_++;
                         }
-                        return Tuple.Create(u, xml_topics, xml_exam_detail, error_message);
+                        return Tuple.Create(numbered_questions, xml_topics, xml_exam_detail, error_message);
                     }
                     else
                     {
-                        return Tuple.Create(q, xml_topics, xml_exam_detail, error_message);
+                        return Tuple.Create(section_questions, xml_topics, xml_exam_detail, error_message);
                     }
                 }
             }
@@ -1093,7 +1076,6 @@ namespace ValmeTix
             }
             catch (Exception ex)
             {
-                string error_message = ex.Message;
                 results = false;
             }
 
@@ -1252,7 +1234,6 @@ namespace ValmeTix
             }
             catch (Exception ex)
             {
-                string error_message = ex.Message;
                 results = false;
             }
 
@@ -1300,7 +1281,6 @@ namespace ValmeTix
             }
             catch (Exception ex)
             {
-                string error_message = ex.Message;
             }
 
             return result;
@@ -1330,7 +1310,6 @@ namespace ValmeTix
                         XmlAttribute exam_vendor_node = exam_node.Attributes["vendor"];
                         XmlAttribute exam_description_node = exam_node.Attributes["description"];
                         XmlAttribute exam_version_node = exam_node.Attributes["version"];
-                        XmlAttribute exam_utime_node = exam_node.Attributes["utime"];
 
                         XmlAttribute nExamId_node = exam_node.Attributes["nExamId"];
                         XmlAttribute dbExamId_node = exam_node.Attributes["dbExamId"];
@@ -1366,12 +1345,11 @@ namespace ValmeTix
                         foreach (XmlNode topic_node in topic_nodes)
                         {
                             XMLSectionViewModel section_item = new XMLSectionViewModel();
-                            string sect_content = null;
+                            string sect_content = topic_node.InnerText;
                             XmlAttribute nTopicId_node = topic_node.Attributes["nTopicId"];
                             XmlAttribute nTopicNum_node = topic_node.Attributes["nTopicNum"];
                             XmlAttribute sDescription_node = topic_node.Attributes["sDescription"];
 
-                            sect_content = topic_node.InnerText;
                             section_item.section_id = nTopicNum_node.Value;
                             section_item.section_text = sDescription_node.Value;
                             section_item.section_unique_id = nTopicId_node.Value;
@@ -1391,7 +1369,6 @@ namespace ValmeTix
                         XmlAttribute question_type_node = question_node.Attributes["type"];
                         XmlAttribute question_status_node = question_node.Attributes["status"];
                         XmlAttribute question_unique_id_node = question_node.Attributes["nQuestionId"];
-                        XmlAttribute question_id_node = question_node.Attributes["nQuestionNum"];
                         XmlAttribute question_topic_id_node = question_node.Attributes["nTopicId"];
 
                         XmlNode question_html = question_node.SelectSingleNode("qcontent");
@@ -1422,15 +1399,14 @@ namespace ValmeTix
                         //get answers
                         foreach (XmlNode answer_node in answer_nodes)
                         {
-                            string ans_mark = null;
+                            string answer_html = answer_node.InnerText;
                             XmlAttribute answer_mark_node = answer_node.Attributes["correct"];
                             XmlAttribute answer_unique_id_node = answer_node.Attributes["nAnswerId"];
-                            ans_mark = answer_node.InnerText;
 
                             XMLAnswerViewModel xml_answer = new XMLAnswerViewModel();
                             xml_answer.answer_correct = Convert.ToInt32(answer_mark_node.Value);
                             xml_answer.answer_unique_id = answer_unique_id_node.Value;
-                            xml_answer.answer_html = ans_mark;
+                            xml_answer.answer_html = answer_html;
                             xml_answers.Add(xml_answer);
                         }
                         if (xml_answers.Count > 0)
@@ -1523,8 +1499,7 @@ namespace ValmeTix
 
                     if (q_type == 1 || q_type == 2)   //get unique map  for single or multiple choice on hostory - since it is now altered/maybe
                     {
-                        string unique_user_map2 = null;
-                        unique_user_map2 = new JObject(
+                        string unique_user_map2 = new JObject(
                                                     new JProperty("answers",
                                                         new JArray(
                                                             from p in xml_data.XMLAnswer.OrderBy(p => p.answer_id)
@@ -1565,13 +1540,13 @@ namespace ValmeTix
                     {
                         if (d.file_section_json == null)
                         {
-                            files_fix.Add((long)d.file_id);
+                            files_fix.Add(d.file_id);
                         }
                         else
                         {
                             if (!d.file_section_json.Contains("total_single_q"))
                             {
-                                files_fix.Add((long)d.file_id);
+                                files_fix.Add(d.file_id);
                             }
                         }
                     }
@@ -1581,7 +1556,6 @@ namespace ValmeTix
             }
             catch (Exception ex)
             {
-                string ss = ex.Message;
                 results = true;
 
             }
